@@ -1,0 +1,178 @@
+namespace NavRangerClient
+{
+	using System;
+	using System.ComponentModel;
+	using System.Drawing;
+	using System.Windows.Forms;
+		
+	/// <summary>
+	/// Summary description for NavView.
+	/// </summary>
+	public partial class NavView : System.Windows.Forms.Form
+	{				
+		/// <summary>
+		/// Raw pointers shared with the device side; this form must not outlive them.
+		/// </summary>
+		protected unsafe CNavDriveIO* mNavDriveIO;
+
+		protected int mGraphicXCenter, mGraphicYCenter;
+		protected double mPlotScale;
+		protected unsafe int* mPlotDistPtr;
+		protected unsafe int* mPlotWidthPtr;
+
+		protected System.Drawing.Pen mDistDrawingPen;
+		protected System.Drawing.Pen mWidthDrawingPen;
+
+		public unsafe void SetNavdriveIO (CNavDriveIO* theMainIO) { mNavDriveIO = theMainIO; }
+		/// <summary>
+		/// Setting a pointer applies the box value at once, so the shared limit is written before
+		/// any text change occurs.
+		/// </summary>
+		public unsafe void SetMaxDistPtr (int* theDistPtr) { mPlotDistPtr = theDistPtr; SetPlotMaxDistance(); }
+		public unsafe void SetMaxWidthPtr (int* theWidthPtr) { mPlotWidthPtr = theWidthPtr; SetPlotMaxWidth(); }
+		
+		
+		/// <summary> 
+		/// Clean up any resources being used.
+		/// </summary>
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				try
+				{
+					if (components != null) 
+					{
+						components.Dispose();
+					}
+					if (mDistDrawingPen != null) mDistDrawingPen.Dispose();
+					if (mWidthDrawingPen != null) mWidthDrawingPen.Dispose();
+				}
+				finally
+				{
+					base.Dispose( true );
+				}
+				// Returning here keeps base.Dispose from running a second time.
+				return;
+			}
+			base.Dispose( disposing );
+		}
+
+		// Auxiliary Routines
+		protected void UpdatePlotRegion ()
+		{
+			// The centre uses the outer form size, which includes borders and caption, not
+			// ClientSize.
+			mGraphicXCenter = (int)(Size.Width / 2);
+			mGraphicYCenter = (int)(Size.Height / 2);
+
+			// Half the larger side, so the plot fills the longer dimension and a unit extent maps
+			// to that many pixels. Integer division runs before the cast, so an 801x600 window
+			// gives 400.0, not 400.5.
+			if (Size.Width < Size.Height) 
+				mPlotScale = (double) (Size.Height / 2);
+			else
+				mPlotScale = (double) (Size.Width / 2);
+		}
+
+		#region Windows Form Designer generated code
+		private System.Windows.Forms.Timer IsocEvents;
+		private System.Windows.Forms.Label LabelMaxWidth;
+		private System.Windows.Forms.TextBox ValBoxMaxWidth;
+		private System.Windows.Forms.Label LabelMaxDist;
+		private System.Windows.Forms.TextBox ValBoxMaxDistance;
+		private System.ComponentModel.IContainer components;
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.components = new System.ComponentModel.Container();
+			this.IsocEvents = new System.Windows.Forms.Timer(this.components);
+			this.LabelMaxWidth = new System.Windows.Forms.Label();
+			this.ValBoxMaxWidth = new System.Windows.Forms.TextBox();
+			this.LabelMaxDist = new System.Windows.Forms.Label();
+			this.ValBoxMaxDistance = new System.Windows.Forms.TextBox();
+			this.SuspendLayout();
+			// 
+			// IsocEvents
+			// 
+			this.IsocEvents.Enabled = true;
+			this.IsocEvents.Interval = 10;
+			this.IsocEvents.Tick += new System.EventHandler(this.IsocEvents_Tick);
+			// 
+			// LabelMaxWidth
+			// 
+			this.LabelMaxWidth.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.LabelMaxWidth.AutoSize = true;
+			this.LabelMaxWidth.Location = new System.Drawing.Point(23, 533);
+			this.LabelMaxWidth.Name = "LabelMaxWidth";
+			this.LabelMaxWidth.Size = new System.Drawing.Size(58, 13);
+			this.LabelMaxWidth.TabIndex = 40;
+			this.LabelMaxWidth.Text = "Max Width";
+			// 
+			// ValBoxMaxWidth
+			// 
+			this.ValBoxMaxWidth.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.ValBoxMaxWidth.Location = new System.Drawing.Point(101, 530);
+			this.ValBoxMaxWidth.Name = "ValBoxMaxWidth";
+			this.ValBoxMaxWidth.Size = new System.Drawing.Size(100, 20);
+			this.ValBoxMaxWidth.TabIndex = 39;
+			this.ValBoxMaxWidth.Text = "400";
+			this.ValBoxMaxWidth.TextChanged += new System.EventHandler(this.ValBoxMaxWidth_TextChanged);
+			// 
+			// LabelMaxDist
+			// 
+			this.LabelMaxDist.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.LabelMaxDist.AutoSize = true;
+			this.LabelMaxDist.Location = new System.Drawing.Point(254, 533);
+			this.LabelMaxDist.Name = "LabelMaxDist";
+			this.LabelMaxDist.Size = new System.Drawing.Size(72, 13);
+			this.LabelMaxDist.TabIndex = 38;
+			this.LabelMaxDist.Text = "Max Distance";
+			// 
+			// ValBoxMaxDistance
+			// 
+			this.ValBoxMaxDistance.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.ValBoxMaxDistance.Location = new System.Drawing.Point(332, 530);
+			this.ValBoxMaxDistance.Name = "ValBoxMaxDistance";
+			this.ValBoxMaxDistance.Size = new System.Drawing.Size(100, 20);
+			this.ValBoxMaxDistance.TabIndex = 37;
+			this.ValBoxMaxDistance.Text = "120";
+			this.ValBoxMaxDistance.TextChanged += new System.EventHandler(this.ValBoxMaxDistance_TextChanged);
+			// 
+			// NavView
+			// 
+			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.ClientSize = new System.Drawing.Size(784, 562);
+			this.Controls.Add(this.LabelMaxWidth);
+			this.Controls.Add(this.ValBoxMaxWidth);
+			this.Controls.Add(this.LabelMaxDist);
+			this.Controls.Add(this.ValBoxMaxDistance);
+			this.Name = "NavView";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			this.Text = "NavView";
+			this.SizeChanged += new System.EventHandler(this.NavView_SizeChanged);
+			this.ResumeLayout(false);
+			this.PerformLayout();
+		}
+		#endregion
+
+		private void NavView_SizeChanged(object sender, System.EventArgs e)
+		{
+			UpdatePlotRegion ();
+		}
+
+		private void ValBoxMaxDistance_TextChanged(object sender, System.EventArgs e)
+		{
+			SetPlotMaxDistance ();
+		}
+
+		private void ValBoxMaxWidth_TextChanged(object sender, System.EventArgs e)
+		{
+			SetPlotMaxWidth ();
+		}
+	}
+}
