@@ -1035,5 +1035,53 @@ namespace NavRangerClient
 			DriveIOC.NavDrive_SaveParams(mNavDriveIO);
 		}
 
+		private unsafe void ButtonSaveFile_Click(object sender, System.EventArgs e)
+		{
+			// The caption follows on the next tick, from the state the device reports.
+			if (DriveIOC.NavDrive_IsWritingFile(mNavDriveIO))
+			{
+				DriveIOC.NavDrive_StopFileWrite(mNavDriveIO);
+			}
+			else
+			{
+				// a new file in the working directory, named from the date and time
+				string temp = "NavRanger_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
+				DriveIOC.NavDrive_StartFileWrite(mNavDriveIO, temp);
+				TextFileName.Text = temp;
+			}
+		}
+
+		/// <summary>
+		/// Captions follow the state the device reports, and are only rewritten when it changes.
+		/// </summary>
+		protected unsafe void SetButtons()
+		{
+			bool temp = DriveIOC.NavDrive_IsLaserOn(mNavDriveIO);
+			if (temp != mPrevLaserOnState)
+			{
+				if (temp) ButtonLaserState.Text = "Laser Is On";
+				else ButtonLaserState.Text = "Laser Is Off";
+				mPrevLaserOnState = temp;
+			}
+
+			temp = DriveIOC.NavDrive_IsWritingFile(mNavDriveIO);
+			if (temp != mPrevWritingState)
+			{
+				if (temp) ButtonSaveFile.Text = "Stop File Write";
+				else ButtonSaveFile.Text = "Start File Write";
+				mPrevWritingState = temp;
+			}
+		}
+
+		/// <summary>
+		/// The box's whole number; any other text gives 0.
+		/// </summary>
+		protected Int32 ConvStringToInt32(TextBox theBox)
+		{
+			Int32 temp;
+			if (!Int32.TryParse(theBox.Text, out temp)) temp = 0;
+			return temp;
+		}
+
 	}
 }

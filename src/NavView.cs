@@ -23,6 +23,15 @@ namespace NavRangerClient
 		protected System.Drawing.Pen mDistDrawingPen;
 		protected System.Drawing.Pen mWidthDrawingPen;
 
+		public NavView()
+		{
+			InitializeComponent();
+
+			mDistDrawingPen = new System.Drawing.Pen(System.Drawing.Color.Blue, 2);
+			mWidthDrawingPen = new System.Drawing.Pen(System.Drawing.Color.Red, 1);
+			UpdatePlotRegion ();
+		}
+
 		public unsafe void SetNavdriveIO (CNavDriveIO* theMainIO) { mNavDriveIO = theMainIO; }
 		/// <summary>
 		/// Setting a pointer applies the box value at once, so the shared limit is written before
@@ -73,6 +82,21 @@ namespace NavRangerClient
 				mPlotScale = (double) (Size.Height / 2);
 			else
 				mPlotScale = (double) (Size.Width / 2);
+		}
+
+		/// <summary>
+		/// A whole number above zero becomes the shared limit; any other text leaves it as it was.
+		/// </summary>
+		protected unsafe void SetPlotMaxDistance ()
+		{
+			int temp;
+			if (int.TryParse (ValBoxMaxDistance.Text, out temp) && temp > 0) *mPlotDistPtr = temp;
+		}
+
+		protected unsafe void SetPlotMaxWidth ()
+		{
+			int temp;
+			if (int.TryParse (ValBoxMaxWidth.Text, out temp) && temp > 0) *mPlotWidthPtr = temp;
 		}
 
 		#region Windows Form Designer generated code
@@ -163,6 +187,12 @@ namespace NavRangerClient
 		private void NavView_SizeChanged(object sender, System.EventArgs e)
 		{
 			UpdatePlotRegion ();
+		}
+
+		private unsafe void IsocEvents_Tick(object sender, System.EventArgs e)
+		{
+			DriveIOC.NavDrive_ProcessIsocEvents(mNavDriveIO);
+			Invalidate ();
 		}
 
 		private void ValBoxMaxDistance_TextChanged(object sender, System.EventArgs e)
