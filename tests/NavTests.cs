@@ -1,0 +1,155 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using static NavRangerClient.Tests.Running;
+
+namespace NavRangerClient.Tests
+{
+	public unsafe class NavTests
+	{
+		[Fact]
+		public void StartShowsBothWindowsLiveAndClosingTheViewEndsTheRun()
+		{
+			NavControl shown = null;
+			Run((view, control) =>
+			{
+				Assert.True(view.Visible && control.Visible);
+				double dist = double.Parse(Get<TextBox>(control, "ValBoxCurDistance").Text);
+				Assert.InRange(dist, 30, 100);
+				shown = control;
+			});
+			Assert.True(shown.IsDisposed);
+		}
+
+		[Fact]
+		public void TickShowsReadingsAndFlagsOneOverItsLimit()
+		{
+			Run((view, control) =>
+			{
+				TextBox box = Get<TextBox>(control, "ValBoxCurDistance");
+				ProgressBar bar = Get<ProgressBar>(control, "BarCurDistance");
+				Tick(control);
+				Assert.Equal(DriveIOC.NavDrive_GetDist(IO(control)).ToString("F2"), box.Text);
+				Assert.Equal("1000", Get<TextBox>(control, "ValBoxRotTime").Text);
+				Assert.Equal(Color.Beige, box.BackColor);
+
+				Get<TextBox>(view, "ValBoxMaxDistance").Text = "10";
+				Tick(control);
+				Assert.Equal(Color.Tomato, box.BackColor);
+				Assert.Equal(10, bar.Maximum);
+				Assert.Equal(10, bar.Value);
+			});
+		}
+
+		[Fact]
+		public void PlotLimitsTakeWholeNumbersAboveZeroOnly()
+		{
+			Run((view, control) =>
+			{
+				TextBox box = Get<TextBox>(view, "ValBoxMaxDistance");
+				int *limit = (int*)Ptr(view, "mPlotDistPtr");
+				Assert.Equal(120, *limit);
+				box.Text = "250";
+				Assert.Equal(250, *limit);
+				box.Text = "25x";
+				Assert.Equal(250, *limit);
+				box.Text = "0";
+				Assert.Equal(250, *limit);
+				Get<TextBox>(view, "ValBoxMaxWidth").Text = "77";
+				Assert.Equal(77, *(int*)Ptr(view, "mPlotWidthPtr"));
+			});
+		}
+
+		[Fact]
+		public void LaserButtonTogglesTheLaserAndItsCaptionFollows()
+		{
+			Run((view, control) =>
+			{
+				Button button = Get<Button>(control, "ButtonLaserState");
+				button.PerformClick();
+				Tick(control);
+				Assert.False(DriveIOC.NavDrive_IsLaserOn(IO(control)));
+				Assert.Equal("Laser Is Off", button.Text);
+				button.PerformClick();
+				Tick(control);
+				Assert.True(DriveIOC.NavDrive_IsLaserOn(IO(control)));
+				Assert.Equal("Laser Is On", button.Text);
+			});
+		}
+
+		[Theory]
+		[InlineData("ValBoxFarGain", "ButtonSetFarGain", 1)]
+		[InlineData("ValBoxCloseGain", "ButtonSetCloseGain", 2)]
+		[InlineData("ValBoxThreshold", "ButtonSetThreshold", 3)]
+		[InlineData("ValBoxAPDVoltage", "ButtonSetAPDVoltage", 4)]
+		[InlineData("ValBoxCalDistGain", "ButtonSetCalDistGain", 5)]
+		[InlineData("ValBoxCalWidthGain", "ButtonSetCalWidthGain", 6)]
+		[InlineData("ValBoxCalOffset", "ButtonSetCalOffset", 7)]
+		public void SetButtonSendsTheBoxToItsWord(string theBox, string theButton, int theWord)
+		{
+			Run((view, control) =>
+			{
+				TextBox box = Get<TextBox>(control, theBox);
+				box.Text = "321";
+				Click(control, theButton);
+				Assert.Equal(321, Word(control, theWord));
+				box.Text = "12.5";
+				Click(control, theButton);
+				Assert.Equal(0, Word(control, theWord));
+			});
+		}
+
+		[Fact]
+		public void RestoreBringsBackTheSavedParameters()
+		{
+			Run((view, control) =>
+			{
+				TextBox box = Get<TextBox>(control, "ValBoxFarGain");
+				box.Text = "321";
+				Click(control, "ButtonSetFarGain");
+				Click(control, "ButtonSaveParams");
+				box.Text = "5";
+				Click(control, "ButtonSetFarGain");
+				Assert.Equal(5, Word(control, 1));
+				Click(control, "ButtonUpdateAllParameters");
+				Assert.Equal(321, Word(control, 1));
+				Tick(control);
+				Assert.Equal("321", box.Text);
+			});
+		}
+
+		[Fact]
+		public void FileWriteRecordsSamplesUntilTheSecondClick()
+		{
+			string before = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+			try
+			{
+				Run((view, control) =>
+				{
+					Button button = Get<Button>(control, "ButtonSaveFile");
+					button.PerformClick();
+					Tick(control);
+					string name = Get<Label>(control, "TextFileName").Text;
+					Assert.True(File.Exists(name));
+					Assert.Equal("Stop File Write", button.Text);
+					Thread.Sleep(50);
+					DriveIOC.NavDrive_ProcessIsocEvents(IO(control));
+					button.PerformClick();
+					Tick(control);
+					Assert.Equal("Start File Write", button.Text);
+					string[] lines = File.ReadAllLines(name);
+					Assert.NotEmpty(lines);
+					Assert.Equal(3, lines[0].Split(' ').Length);
+				});
+			}
+			finally
+			{
+				Environment.CurrentDirectory = before;
+			}
+		}
+	}
+}
