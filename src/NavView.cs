@@ -70,18 +70,27 @@ namespace NavRangerClient
 		// Auxiliary Routines
 		protected void UpdatePlotRegion ()
 		{
-			// The centre uses the outer form size, which includes borders and caption, not
-			// ClientSize.
-			mGraphicXCenter = (int)(Size.Width / 2);
-			mGraphicYCenter = (int)(Size.Height / 2);
+			// The centre of the client area, where the plot is drawn.
+			mGraphicXCenter = (int)(ClientSize.Width / 2);
+			mGraphicYCenter = (int)(ClientSize.Height / 2);
 
-			// Half the larger side, so the plot fills the longer dimension and a unit extent maps
-			// to that many pixels. Integer division runs before the cast, so an 801x600 window
-			// gives 400.0, not 400.5.
-			if (Size.Width < Size.Height) 
-				mPlotScale = (double) (Size.Height / 2);
+			// Half the smaller side, so a unit extent maps to that many pixels and a reading at
+			// the max distance stays inside the client area in every direction. Integer division
+			// runs before the cast, so a 600x401 client area gives 200.0, not 200.5.
+			if (ClientSize.Width < ClientSize.Height) 
+				mPlotScale = (double) (ClientSize.Width / 2);
 			else
-				mPlotScale = (double) (Size.Width / 2);
+				mPlotScale = (double) (ClientSize.Height / 2);
+		}
+
+		/// <summary>
+		/// A point at the given extent (1 is the max) and angle, counter-clockwise from +x with y up,
+		/// about the plot centre.
+		/// </summary>
+		protected PointF PlotPoint (double theExtent, double theAngle)
+		{
+			return new PointF ((float)(mGraphicXCenter + theExtent * mPlotScale * Math.Cos (theAngle)),
+				(float)(mGraphicYCenter - theExtent * mPlotScale * Math.Sin (theAngle)));
 		}
 
 		/// <summary>
@@ -179,6 +188,7 @@ namespace NavRangerClient
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "NavView";
 			this.SizeChanged += new System.EventHandler(this.NavView_SizeChanged);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.NavView_Paint);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}
@@ -187,6 +197,25 @@ namespace NavRangerClient
 		private void NavView_SizeChanged(object sender, System.EventArgs e)
 		{
 			UpdatePlotRegion ();
+		}
+
+		/// <summary>
+		/// The last revolution as two closed traces: distance over the max distance and width over
+		/// the max width, sample i of n at 2*pi*i/n.
+		/// </summary>
+		private unsafe void NavView_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		{
+			int n = DriveIOC.NavDrive_GetScanSize(mNavDriveIO);
+			PointF[] distPoints = new PointF[n];
+			PointF[] widthPoints = new PointF[n];
+			for (int i = 0; i < n; i++)
+			{
+				double angle = 2.0 * Math.PI * i / n;
+				distPoints[i] = PlotPoint (DriveIOC.NavDrive_GetScanDist(mNavDriveIO, i) / *mPlotDistPtr, angle);
+				widthPoints[i] = PlotPoint ((double)DriveIOC.NavDrive_GetScanWidth(mNavDriveIO, i) / *mPlotWidthPtr, angle);
+			}
+			e.Graphics.DrawPolygon (mDistDrawingPen, distPoints);
+			e.Graphics.DrawPolygon (mWidthDrawingPen, widthPoints);
 		}
 
 		private unsafe void IsocEvents_Tick(object sender, System.EventArgs e)

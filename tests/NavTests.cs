@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -61,6 +62,37 @@ namespace NavRangerClient.Tests
 				Get<TextBox>(view, "ValBoxMaxWidth").Text = "77";
 				Assert.Equal(77, *(int*)Ptr(view, "mPlotWidthPtr"));
 			});
+		}
+
+		[Fact]
+		public void PaintDrawsTheRevolutionAboutTheClientAreaCentre()
+		{
+			Run((view, control) =>
+			{
+				CNavDriveIO *io = IO(view);
+				DriveIOC.NavDrive_UpdateScanRate(io, 10);
+				Thread.Sleep(30);
+				DriveIOC.NavDrive_ProcessIsocEvents(io);
+				view.ClientSize = new Size(600, 401);
+				Assert.Equal(new double[] { 300, 200, 200 }, new double[] { Get<int>(view, "mGraphicXCenter"), Get<int>(view, "mGraphicYCenter"), Get<double>(view, "mPlotScale") });
+
+				Bitmap bitmap = new Bitmap(600, 401);
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+					typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { new PaintEventArgs(graphics, view.ClientRectangle) });
+				// max distance 120 and max width 400 map to 200 pixels; sample n/4 is straight up
+				Color dist = Get<Pen>(view, "mDistDrawingPen").Color;
+				Assert.True(Drawn(bitmap, 300 + DriveIOC.NavDrive_GetScanDist(io, 0) / 120 * 200, 200, dist));
+				Assert.True(Drawn(bitmap, 300, 200 - DriveIOC.NavDrive_GetScanDist(io, DriveIOC.NavDrive_GetScanSize(io) / 4) / 120 * 200, dist));
+				Assert.True(Drawn(bitmap, 300 + DriveIOC.NavDrive_GetScanWidth(io, 0) / 400.0 * 200, 200, Get<Pen>(view, "mWidthDrawingPen").Color));
+			});
+		}
+
+		static bool Drawn(Bitmap theBitmap, double theX, double theY, Color theColor)
+		{
+			for (int dx = -1; dx <= 1; dx++)
+				for (int dy = -1; dy <= 1; dy++)
+					if (theBitmap.GetPixel((int)Math.Round(theX) + dx, (int)Math.Round(theY) + dy).ToArgb() == theColor.ToArgb()) return true;
+			return false;
 		}
 
 		[Fact]
