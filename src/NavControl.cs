@@ -916,8 +916,9 @@ namespace NavRangerClient
 			ValBoxSupplyVoltage.Text = temp.ToString("F2");
 
 			temp2 = DriveIOC.NavDrive_GetRotPeriod(mNavDriveIO);
-			ValBoxRotTime.Text = Convert.ToString(temp2);
-			// Rotation period saturates at 10000. The box also receives this reading every tick.
+			if (!ValBoxRotTime.Modified) ValBoxRotTime.Text = Convert.ToString(temp2);
+			// Rotation period saturates at 10000. The box also receives this reading every tick,
+			// unless the operator has typed a value that Set Scan Rate has not sent yet.
 			if (temp2 < BarCurRotTime.Maximum) BarCurRotTime.Value = temp2;
 			else BarCurRotTime.Value = BarCurRotTime.Maximum;			// saturate limit
 
@@ -948,8 +949,8 @@ namespace NavRangerClient
 			temp2 = DriveIOC.NavDrive_GetMagnetometerZ(mNavDriveIO);
 			ValBoxMagnZ.Text = Convert.ToString(temp2);
 
-			// While the device reports valid parameter data, these boxes are overwritten on every
-			// tick, so an operator's typed value lasts only until the next tick.
+			// While the device reports valid parameter data, these boxes are refreshed on every
+			// tick, except a box the operator has typed into and not yet sent with its Set button.
 			if (DriveIOC.NavDrive_IsParamDataValid(mNavDriveIO))
 			{
 				// Parameter values are read straight from the CNavDriveIO block as consecutive
@@ -957,25 +958,25 @@ namespace NavRangerClient
 				// cal distance gain, cal width gain and cal offset, so the native layout must keep
 				// these fields in this order at 2-byte steps.
 				temp2 = *((UInt16*)mNavDriveIO + 1);
-				ValBoxFarGain.Text = Convert.ToString(temp2);
+				if (!ValBoxFarGain.Modified) ValBoxFarGain.Text = Convert.ToString(temp2);
 
 				temp2 = *((UInt16*)mNavDriveIO + 2);
-				ValBoxCloseGain.Text = Convert.ToString(temp2);
+				if (!ValBoxCloseGain.Modified) ValBoxCloseGain.Text = Convert.ToString(temp2);
 
 				temp2 = *((UInt16*)mNavDriveIO + 3);
-				ValBoxThreshold.Text = Convert.ToString(temp2);
+				if (!ValBoxThreshold.Modified) ValBoxThreshold.Text = Convert.ToString(temp2);
 
 				temp2 = *((UInt16*)mNavDriveIO + 4);
-				ValBoxAPDVoltage.Text = Convert.ToString(temp2);
+				if (!ValBoxAPDVoltage.Modified) ValBoxAPDVoltage.Text = Convert.ToString(temp2);
 
 				temp2 = *((UInt16*)mNavDriveIO + 5);
-				ValBoxCalDistGain.Text = Convert.ToString(temp2);
+				if (!ValBoxCalDistGain.Modified) ValBoxCalDistGain.Text = Convert.ToString(temp2);
 
 				temp2 = *((UInt16*)mNavDriveIO + 6);
-				ValBoxCalWidthGain.Text = Convert.ToString(temp2);
+				if (!ValBoxCalWidthGain.Modified) ValBoxCalWidthGain.Text = Convert.ToString(temp2);
 
 				temp2 = *((UInt16*)mNavDriveIO + 7);
-				ValBoxCalOffset.Text = Convert.ToString(temp2);
+				if (!ValBoxCalOffset.Modified) ValBoxCalOffset.Text = Convert.ToString(temp2);
 			}
 
 		}
@@ -1002,9 +1003,8 @@ namespace NavRangerClient
 
 		private unsafe void ButtonSetScanRate_Click(object sender, System.EventArgs e)
 		{
-			// The scan rate is taken from the rotation-time box, which UpdateFields refreshes with
-			// the measured period. Unless the operator edits it just before clicking, the measured
-			// value is what gets sent.
+			// The scan rate is taken from the rotation-time box, which UpdateFields leaves alone
+			// while the operator's typed value is unsent, so the typed value is what gets sent.
 			DriveIOC.NavDrive_UpdateScanRate(mNavDriveIO, ConvStringToInt32(ValBoxRotTime));
 		}
 
@@ -1074,12 +1074,14 @@ namespace NavRangerClient
 		}
 
 		/// <summary>
-		/// The box's whole number; any other text gives 0.
+		/// The box's whole number; any other text gives 0. Once its value is taken, the box follows
+		/// the device again on the next tick.
 		/// </summary>
 		protected Int32 ConvStringToInt32(TextBox theBox)
 		{
 			Int32 temp;
 			if (!Int32.TryParse(theBox.Text, out temp)) temp = 0;
+			theBox.Modified = false;
 			return temp;
 		}
 

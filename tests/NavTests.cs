@@ -120,17 +120,42 @@ namespace NavRangerClient.Tests
 		[InlineData("ValBoxCalDistGain", "ButtonSetCalDistGain", 5)]
 		[InlineData("ValBoxCalWidthGain", "ButtonSetCalWidthGain", 6)]
 		[InlineData("ValBoxCalOffset", "ButtonSetCalOffset", 7)]
-		public void SetButtonSendsTheBoxToItsWord(string theBox, string theButton, int theWord)
+		public void SetButtonSendsTheEditedBoxToItsWord(string theBox, string theButton, int theWord)
 		{
 			Run((view, control) =>
 			{
 				TextBox box = Get<TextBox>(control, theBox);
 				box.Text = "321";
+				box.Modified = true;
+				Tick(control);
+				Assert.Equal("321", box.Text);
 				Click(control, theButton);
 				Assert.Equal(321, Word(control, theWord));
+				DriveIOC.NavDrive_RestoreParams(IO(control));
+				Tick(control);
+				Assert.Equal(Convert.ToString(Word(control, theWord)), box.Text);
+				Assert.NotEqual("321", box.Text);
 				box.Text = "12.5";
 				Click(control, theButton);
 				Assert.Equal(0, Word(control, theWord));
+			});
+		}
+
+		[Fact]
+		public void SetScanRateSendsTheEditedRotationTime()
+		{
+			Run((view, control) =>
+			{
+				TextBox box = Get<TextBox>(control, "ValBoxRotTime");
+				box.Text = "500";
+				box.Modified = true;
+				Tick(control);
+				Assert.Equal("500", box.Text);
+				Click(control, "ButtonSetScanRate");
+				Assert.Equal(500, DriveIOC.NavDrive_GetRotPeriod(IO(control)));
+				DriveIOC.NavDrive_UpdateScanRate(IO(control), 700);
+				Tick(control);
+				Assert.Equal("700", box.Text);
 			});
 		}
 
