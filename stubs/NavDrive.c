@@ -102,9 +102,15 @@ CNavDriveIO *NavDrive_Open(void)
 	return io;
 }
 
-void NavDrive_Close(CNavDriveIO *theIO)
+void NavDrive_StopFileWrite(CNavDriveIO *theIO)
 {
 	if (theIO->file) fclose(theIO->file);
+	theIO->file = NULL;
+}
+
+void NavDrive_Close(CNavDriveIO *theIO)
+{
+	NavDrive_StopFileWrite(theIO);
 	free(theIO);
 }
 
@@ -193,14 +199,8 @@ void NavDrive_UpdateScanRate(CNavDriveIO *theIO, int32_t theValue)
 
 void NavDrive_StartFileWrite(CNavDriveIO *theIO, const char *theFileName)
 {
-	if (theIO->file) fclose(theIO->file);
+	NavDrive_StopFileWrite(theIO);
 	theIO->file = fopen(theFileName, "w");
-}
-
-void NavDrive_StopFileWrite(CNavDriveIO *theIO)
-{
-	if (theIO->file) fclose(theIO->file);
-	theIO->file = NULL;
 }
 
 int NavDrive_IsWritingFile(CNavDriveIO *theIO) { return theIO->file != NULL; }
