@@ -858,7 +858,7 @@ namespace NavRangerClient
 			BarWidth.Maximum = *mMaxWidthPtr;                  // obsolete with version 3 processing
 
 			double temp = DriveIOC.NavDrive_GetDistAvg(mNavDriveIO);
-			ValBoxFilteredDistance.Text = temp.ToString("F2");
+			ValBoxFilteredDistance.Text = temp.ToString("F2", nfi);
 			// The test is strict, so a reading exactly equal to the limit is coloured as outside
 			// limits.
 			if (temp < BarFilteredDistance.Maximum) ValBoxFilteredDistance.BackColor = Color.Beige;		// within limits
@@ -869,7 +869,7 @@ namespace NavRangerClient
 			else BarFilteredDistance.Value = BarFilteredDistance.Maximum;	// saturate limit
 
 			temp = DriveIOC.NavDrive_GetDistStDev(mNavDriveIO);
-			ValBoxStdDev.Text = temp.ToString("F2");
+			ValBoxStdDev.Text = temp.ToString("F2", nfi);
 			// BarStdDev keeps the default ProgressBar range, so its Maximum is 100.
 			if (temp < BarStdDev.Maximum) ValBoxStdDev.BackColor = Color.Beige;							// within limits
 			else ValBoxStdDev.BackColor = Color.Tomato;													// outside limits
@@ -877,7 +877,7 @@ namespace NavRangerClient
 			else BarStdDev.Value = BarStdDev.Maximum;						// saturate limit
 
 			temp = DriveIOC.NavDrive_GetDist(mNavDriveIO);
-			ValBoxCurDistance.Text = temp.ToString("F2");
+			ValBoxCurDistance.Text = temp.ToString("F2", nfi);
 			if (temp < BarCurDistance.Maximum) ValBoxCurDistance.BackColor = Color.Beige;					// within limits
 			else ValBoxCurDistance.BackColor = Color.Tomato;												// outside limits
 			if (temp < BarCurDistance.Maximum) BarCurDistance.Value = (int)temp;
@@ -899,7 +899,7 @@ namespace NavRangerClient
 			else BarCycleTime.Value = BarCycleTime.Maximum;				// saturate limit
 
 			temp = DriveIOC.NavDrive_GetTemp(mNavDriveIO);
-			ValBoxTemperature.Text = temp.ToString("F2");
+			ValBoxTemperature.Text = temp.ToString("F2", nfi);
 			// Only the temperature bar clamps at its lower end. With Minimum 0 and Maximum 180, a
 			// reading of -5.3 draws as 0 and a reading of 200 draws as 180.
 			if (temp < BarTemperature.Minimum) BarTemperature.Value = BarTemperature.Minimum;	// below range
@@ -907,13 +907,13 @@ namespace NavRangerClient
 			else BarTemperature.Value = BarTemperature.Maximum;			// saturate limit
 
 			temp = DriveIOC.NavDrive_GetTempIMU(mNavDriveIO);
-			ValBoxTemperatureIMU.Text = temp.ToString("F2");
+			ValBoxTemperatureIMU.Text = temp.ToString("F2", nfi);
 
 			temp2 = DriveIOC.NavDrive_GetLaserPower(mNavDriveIO);
 			ValBoxLaserPower.Text = Convert.ToString(temp2);
 
 			temp = DriveIOC.NavDrive_GetSupplyVoltage(mNavDriveIO);
-			ValBoxSupplyVoltage.Text = temp.ToString("F2");
+			ValBoxSupplyVoltage.Text = temp.ToString("F2", nfi);
 
 			temp2 = DriveIOC.NavDrive_GetRotPeriod(mNavDriveIO);
 			if (!ValBoxRotTime.Modified) ValBoxRotTime.Text = Convert.ToString(temp2);

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -18,7 +19,7 @@ namespace NavRangerClient.Tests
 			Run((view, control) =>
 			{
 				Assert.True(view.Visible && control.Visible);
-				double dist = double.Parse(Get<TextBox>(control, "ValBoxCurDistance").Text);
+				double dist = double.Parse(Get<TextBox>(control, "ValBoxCurDistance").Text, CultureInfo.InvariantCulture);
 				Assert.InRange(dist, 30, 100);
 				shown = control;
 			});
@@ -33,7 +34,7 @@ namespace NavRangerClient.Tests
 				TextBox box = Get<TextBox>(control, "ValBoxCurDistance");
 				ProgressBar bar = Get<ProgressBar>(control, "BarCurDistance");
 				Tick(control);
-				Assert.Equal(DriveIOC.NavDrive_GetDist(IO(control)).ToString("F2"), box.Text);
+				Assert.Equal(DriveIOC.NavDrive_GetDist(IO(control)).ToString("F2", CultureInfo.InvariantCulture), box.Text);
 				Assert.Equal("1000", Get<TextBox>(control, "ValBoxRotTime").Text);
 				Assert.Equal(Color.Beige, box.BackColor);
 
