@@ -71,16 +71,16 @@ namespace NavRangerClient
 		protected void UpdatePlotRegion ()
 		{
 			// The centre of the client area, where the plot is drawn.
-			mGraphicXCenter = (int)(ClientSize.Width / 2);
-			mGraphicYCenter = (int)(ClientSize.Height / 2);
+			mGraphicXCenter = ClientSize.Width / 2;
+			mGraphicYCenter = ClientSize.Height / 2;
 
 			// Half the smaller side, so a unit extent maps to that many pixels and a reading at
-			// the max distance stays inside the client area in every direction. Integer division
-			// runs before the cast, so a 600x401 client area gives 200.0, not 200.5.
+			// the max distance stays inside the client area in every direction. The division is
+			// an integer one, so a 600x401 client area gives 200.0, not 200.5.
 			if (ClientSize.Width < ClientSize.Height) 
-				mPlotScale = (double) (ClientSize.Width / 2);
+				mPlotScale = ClientSize.Width / 2;
 			else
-				mPlotScale = (double) (ClientSize.Height / 2);
+				mPlotScale = ClientSize.Height / 2;
 		}
 
 		/// <summary>
