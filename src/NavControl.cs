@@ -23,7 +23,7 @@ namespace NavRangerClient
 		private System.Windows.Forms.Label LabelWidth;
 		private System.Windows.Forms.TextBox ValBoxFilteredDistance;
 		private System.Windows.Forms.ProgressBar BarFilteredDistance;
-		private System.Windows.Forms.Button ButtonUpdateAllParameters;
+		private System.Windows.Forms.Button ButtonRestoreParams;
 		private System.Windows.Forms.Label LabelRotationTime;
 		private System.Windows.Forms.Label LabelTemperature;
 		private System.Windows.Forms.Label LabelLaserState;
@@ -156,7 +156,7 @@ namespace NavRangerClient
 			this.LabelWidth = new System.Windows.Forms.Label();
 			this.ValBoxFilteredDistance = new System.Windows.Forms.TextBox();
 			this.BarFilteredDistance = new System.Windows.Forms.ProgressBar();
-			this.ButtonUpdateAllParameters = new System.Windows.Forms.Button();
+			this.ButtonRestoreParams = new System.Windows.Forms.Button();
 			this.LabelRotationTime = new System.Windows.Forms.Label();
 			this.LabelTemperature = new System.Windows.Forms.Label();
 			this.LabelLaserState = new System.Windows.Forms.Label();
@@ -280,15 +280,15 @@ namespace NavRangerClient
 			this.BarFilteredDistance.Style = System.Windows.Forms.ProgressBarStyle.Continuous;
 			this.BarFilteredDistance.TabIndex = 6;
 			// 
-			// ButtonUpdateAllParameters
+			// ButtonRestoreParams
 			// 
-			this.ButtonUpdateAllParameters.Location = new System.Drawing.Point(40, 16);
-			this.ButtonUpdateAllParameters.Name = "ButtonUpdateAllParameters";
-			this.ButtonUpdateAllParameters.Size = new System.Drawing.Size(183, 23);
-			this.ButtonUpdateAllParameters.TabIndex = 7;
-			this.ButtonUpdateAllParameters.Text = "Restore Parameters";
-			this.ButtonUpdateAllParameters.UseVisualStyleBackColor = true;
-			this.ButtonUpdateAllParameters.Click += new System.EventHandler(this.ButtonRestoreParams_Click);
+			this.ButtonRestoreParams.Location = new System.Drawing.Point(40, 16);
+			this.ButtonRestoreParams.Name = "ButtonRestoreParams";
+			this.ButtonRestoreParams.Size = new System.Drawing.Size(183, 23);
+			this.ButtonRestoreParams.TabIndex = 7;
+			this.ButtonRestoreParams.Text = "Restore Parameters";
+			this.ButtonRestoreParams.UseVisualStyleBackColor = true;
+			this.ButtonRestoreParams.Click += new System.EventHandler(this.ButtonRestoreParams_Click);
 			// 
 			// LabelRotationTime
 			// 
@@ -799,7 +799,7 @@ namespace NavRangerClient
 			this.Controls.Add(this.LabelLaserState);
 			this.Controls.Add(this.LabelTemperature);
 			this.Controls.Add(this.LabelRotationTime);
-			this.Controls.Add(this.ButtonUpdateAllParameters);
+			this.Controls.Add(this.ButtonRestoreParams);
 			this.Controls.Add(this.BarFilteredDistance);
 			this.Controls.Add(this.ValBoxFilteredDistance);
 			this.Controls.Add(this.LabelWidth);

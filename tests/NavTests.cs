@@ -172,7 +172,7 @@ namespace NavRangerClient.Tests
 				box.Text = "5";
 				Click(control, "ButtonSetFarGain");
 				Assert.Equal(5, Word(control, 1));
-				Click(control, "ButtonUpdateAllParameters");
+				Click(control, "ButtonRestoreParams");
 				Assert.Equal(321, Word(control, 1));
 				Tick(control);
 				Assert.Equal("321", box.Text);
