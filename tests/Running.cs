@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.ExceptionServices;
@@ -26,7 +27,7 @@ namespace NavRangerClient.Tests
 				// the steps begin once the control window shows a live distance, or after 10 s
 				NavControl control = (NavControl)Application.OpenForms["NavControl"];
 				string dist = control == null ? "" : Get<TextBox>(control, "ValBoxCurDistance").Text;
-				if ((dist == "" || double.Parse(dist) == 0) && ++waited < 100) return;
+				if ((dist == "" || double.Parse(dist, CultureInfo.InvariantCulture) == 0) && ++waited < 100) return;
 				start.Stop();
 				NavView view = (NavView)Application.OpenForms["NavView"];
 				try { theSteps(view, control); }
